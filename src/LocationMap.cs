@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using Newtonsoft.Json;
@@ -70,15 +71,15 @@ public class LocationMap
 
         foreach (var location in Locations)
         {
-            // Dots are swapped for commas before parsing with the current culture. Any location
+            // Commas are swapped for dots before parsing with the invariant culture. Any location
             // whose coordinates fail to convert is skipped without notice.
             try
             {
                 locs.Add(new
                 {
                     title = location.Title,
-                    lat = Convert.ToDouble(location.Lat.Replace(".", ",")),
-                    lon = Convert.ToDouble(location.Lon.Replace(".", ",")),
+                    lat = Convert.ToDouble(location.Lat.Replace(",", "."), CultureInfo.InvariantCulture),
+                    lon = Convert.ToDouble(location.Lon.Replace(",", "."), CultureInfo.InvariantCulture),
                     content = location.Content
                 });
             }
