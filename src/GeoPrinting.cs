@@ -6,5 +6,5 @@ public class GeoPrinting
     /// <summary>
     /// Appended directly to Server to form the template address that LocationMap downloads.
     /// </summary>
-    public const string LocationSubPath = "/Diverses/Maps/locations.html";
+    public const string LocationSubPath = "Diverses/Maps/locations.html";
 }

@@ -10,7 +10,7 @@ listener.Start();
 while (true)
 {
     var context = listener.GetContext();
-    var path = "stubs/ws.mapsource.example" + context.Request.Url!.AbsolutePath.Replace("//", "/");
+    var path = "stubs/ws.mapsource.example" + context.Request.Url!.AbsolutePath;
     if (File.Exists(path))
     {
         context.Response.OutputStream.Write(File.ReadAllBytes(path));

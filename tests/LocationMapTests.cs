@@ -18,6 +18,8 @@ public class LocationMapTests
         public string Content { get; set; }
     }
 
+    private static string requested;
+
     /// <summary>
     /// Runs the real Create() while a listener, set as the HTTP proxy, answers the download with the template.
     /// </summary>
@@ -30,6 +32,7 @@ public class LocationMapTests
         var answer = Task.Run(() =>
         {
             var context = listener.GetContext();
+            requested = context.Request.RawUrl;
             context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(template));
             context.Response.Close();
         });
@@ -50,6 +53,7 @@ public class LocationMapTests
             + "\t\t    \"lon\": 11.575,\n\t\t    \"content\": \"Office \\u0026 lab\"\n\t\t  },\n\t\t  {\n"
             + "\t\t    \"title\": \"Berlin\",\n\t\t    \"lat\": 52.52,\n"
             + "\t\t    \"lon\": 13.405,\n\t\t    \"content\": \"Branch\"\n\t\t  }\n\t\t];\n</script>\n", page);
+        Assert.Equal("http://ws.mapsource.example/Diverses/Maps/locations.html", requested);
     }
 
     [Theory]
